@@ -186,7 +186,8 @@ namespace RSSConnect
 
 		/// <summary>
 		/// The caller sets these before showing the form to edit an item. Any non-null value turns
-		/// Add into Update. After OK, feedTitle and feedUrl hold the text box contents.
+		/// Add into Update. After OK, feedTitle and feedUrl hold the text box contents, and opmlUrl
+		/// does too when its box is enabled.
 		/// </summary>
 		public string feedTitle;
 		public string feedUrl;
@@ -260,6 +261,8 @@ namespace RSSConnect
 		{		
 			feedTitle = txtFeedTitle.Text;
 			feedUrl = txtFeedUrl.Text;					
+			if (txtOPMLUrl.Enabled)
+				opmlUrl = txtOPMLUrl.Text;
 			//Close the dialog
 			DialogResult = DialogResult.OK;
 			Close();

@@ -75,6 +75,37 @@ namespace RSSConnect.Tests
         }
 
         /// <summary>
+        /// Hands each dialog that opens (a Form other than the main window, message boxes
+        /// included) to the handler, which answers it by closing it.
+        /// </summary>
+        public static System.Windows.Forms.Timer Answer(Action<Form> handler)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 200;
+            timer.Tick += delegate
+            {
+                foreach(Form open in new ArrayList(Application.OpenForms))
+                {
+                    if(open.Modal)
+                    {
+                        handler(open);
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>
+        /// The text of a message box shown by MessageBox.Show.
+        /// </summary>
+        public static string MessageText(Form box)
+        {
+            return (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+        }
+
+        /// <summary>
         /// Pumps window messages until the condition holds or the time runs out.
         /// </summary>
         public static bool WaitFor(Func<bool> condition, int milliseconds = 10000)
