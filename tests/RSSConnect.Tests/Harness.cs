@@ -32,6 +32,18 @@ namespace RSSConnect.Tests
             File.WriteAllText("Feeds.xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?><feeds>" + treenodes + "</feeds>");
         }
 
+        /// <summary>
+        /// Points the options at a copy of the empty database that the build made.
+        /// </summary>
+        public static string UseFreshOleDbDatabase()
+        {
+            string file = "test-" + Guid.NewGuid().ToString("N") + ".mdb";
+            File.Copy("RSSConnect.MDB", file);
+            AppOptions.Instance.SetOption("dbType", "OLEDB");
+            AppOptions.Instance.SetOption("connectionString", "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + file);
+            return file;
+        }
+
         public static frmMain Start()
         {
             AppOptions.Instance.SetOption("showSplashScreen", "0");
