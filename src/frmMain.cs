@@ -1032,7 +1032,7 @@ namespace RSSConnect
             {
                 ShowAsTrayIcon(true);
                 // Closing is cancelled and the app keeps running in the tray. Exit goes through
-                // Application.Exit instead.
+                // ExitApplication, which unhooks this handler first.
                 e.Cancel    =   true;
                 return;
             }
@@ -1069,7 +1069,7 @@ namespace RSSConnect
 
         private void traymenuExit_Click(object sender, System.EventArgs e)
         {
-            Application.Exit();
+            ExitApplication(sender, e);
         }
 
         private void tvFeeds_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
@@ -1577,7 +1577,7 @@ namespace RSSConnect
 
 		private void menuExit_Click(object sender, System.EventArgs e)
 		{
-			Application.Exit();
+			ExitApplication(sender, e);
 		}
 
 		private void menuRefreshCurrentFeed_Click(object sender, System.EventArgs e)
@@ -1627,7 +1627,14 @@ namespace RSSConnect
 
         private void menuContact_Click(object sender, System.EventArgs e)
         {
-            System.Diagnostics.Process.Start("http://www.IxsaFen.com/ContactUs.asp");
+            try
+            {
+                System.Diagnostics.Process.Start("http://www.IxsaFen.com/ContactUs.asp");
+            }
+            catch (Exception ex)
+            {
+                DebugLog.Instance.REPORT(ex);
+            }
         }
 
         private void menuAbout_Click(object sender, System.EventArgs e)
@@ -2300,6 +2307,10 @@ namespace RSSConnect
 
             trayRSSConnect.Visible  =   false;
 
+            // Mono raises ApplicationExit only after the window is gone, and lets a cancelled
+            // Closing stop Application.Exit, so both handlers are unhooked before exiting.
+            Application.ApplicationExit     -=  new EventHandler(ExitApplication);
+            this.Closing                    -=  new System.ComponentModel.CancelEventHandler(this.frmMain_Closing);
             Application.Exit();
         }
 

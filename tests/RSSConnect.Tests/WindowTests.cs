@@ -127,7 +127,8 @@ namespace RSSConnect.Tests
                 {
                     TreeView tree = Harness.Get<TreeView>(form, "tvFeeds");
                     tree.SelectedNode = Harness.FindNode(tree.Nodes, "One");
-                    Harness.Call(form, "ExitApplication", form, EventArgs.Empty);
+                    Harness.Click(form, "menuExit_Click");
+                    Assert.True(form.IsDisposed);
                 }
                 Assert.False(File.Exists(Path.Combine(cache, "exit.cache.xml.html")));
                 Assert.True(File.Exists(Path.Combine(cache, "exit.cache.xml")));
@@ -156,7 +157,7 @@ namespace RSSConnect.Tests
         }
 
         [Fact]
-        public void ClosingHidesToTrayWhenOptionsSaySoAndTrayOpenShowsWindowAgain()
+        public void ClosingHidesToTrayWhenOptionsSaySoAndTrayMenuOpensAndExits()
         {
             AppOptions.Instance.SetOption("hideWhenClosed", "1");
             Harness.WriteFeeds("");
@@ -171,6 +172,9 @@ namespace RSSConnect.Tests
                     Harness.Click(form, "traymenuOpen_Click");
                     Assert.True(form.Visible);
                     Assert.False(tray.Visible);
+
+                    Harness.Click(form, "traymenuExit_Click");
+                    Assert.True(form.IsDisposed);
                 }
             }
             finally
