@@ -125,5 +125,24 @@ namespace RSSConnect.Tests
                 Assert.Equal(0, root.Nodes[0].Nodes.Count);
             }
         }
+
+        [Fact]
+        public void FeedAddedByParentTitleGoesToFirstFolderOfThatTitleInTreeAndFile()
+        {
+            Harness.WriteFeeds("<treenode text=\"News\" type=\"folder\">News</treenode>" +
+                "<treenode text=\"Other\" type=\"folder\"><treenode text=\"News\" type=\"folder\">News</treenode></treenode>");
+            using(frmMain form = Harness.Start())
+            {
+                form.AddFeedNode("Fresh", "http://127.0.0.1:1/fresh.xml", "News");
+                TreeNode root = Harness.Get<TreeView>(form, "tvFeeds").Nodes[0];
+                Assert.Equal("Fresh", root.Nodes[0].Nodes[0].Text);
+            }
+            using(frmMain form = Harness.Start())
+            {
+                TreeNode root = Harness.Get<TreeView>(form, "tvFeeds").Nodes[0];
+                Assert.Equal("Fresh", root.Nodes[0].Nodes[0].Text);
+                Assert.Equal(0, root.Nodes[1].Nodes[0].Nodes.Count);
+            }
+        }
     }
 }
