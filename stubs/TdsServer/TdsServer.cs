@@ -297,20 +297,14 @@ namespace TdsServer
                     int size = reader.ReadByte();
                     if(size == 0)
                         return DBNull.Value;
-                    return size == 8 ? (object)reader.ReadInt64() : size == 4 ? (object)reader.ReadInt32() : size == 2 ? (object)(int)reader.ReadInt16() : (object)(int)reader.ReadByte();
+                    return size == 8 ? (object)reader.ReadInt64() : (object)reader.ReadInt32();
                 case 0xE7: // NVARCHAR
-                case 0xEF: // NCHAR
                     ushort maxLength = reader.ReadUInt16();
                     reader.ReadBytes(5);
                     if(maxLength == 0xFFFF)
                         return ReadPlp(reader);
                     ushort length = reader.ReadUInt16();
                     return length == 0xFFFF ? (object)DBNull.Value : Encoding.Unicode.GetString(reader.ReadBytes(length));
-                case 0x63: // NTEXT
-                    reader.ReadInt32();
-                    reader.ReadBytes(5);
-                    int textLength = reader.ReadInt32();
-                    return textLength < 0 ? (object)DBNull.Value : Encoding.Unicode.GetString(reader.ReadBytes(textLength));
                 default:
                     throw new NotSupportedException("Parameter type 0x" + type.ToString("X2") + " is not supported.");
             }
