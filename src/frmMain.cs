@@ -1037,7 +1037,8 @@ namespace RSSConnect
                 return;
             }
             e.Cancel    =   false;
-            trayRSSConnect.Visible  =   false;
+            // Saves the selected node while the tree still exists, then ends the program.
+            ExitApplication(sender, e);
         }
 
         private void axFeedReaderWebBrowser_StatusTextChange(object sender, AxSHDocVw.DWebBrowserEvents2_StatusTextChangeEvent e)

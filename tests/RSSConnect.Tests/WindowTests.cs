@@ -134,7 +134,16 @@ namespace RSSConnect.Tests
                 Assert.True(File.Exists(Path.Combine(cache, "exit.cache.xml")));
                 using(frmMain form = Harness.Start())
                 {
-                    Assert.Equal("One", Harness.Get<TreeView>(form, "tvFeeds").SelectedNode.Text);
+                    TreeView tree = Harness.Get<TreeView>(form, "tvFeeds");
+                    Assert.Equal("One", tree.SelectedNode.Text);
+                    // The window's own close, with hideWhenClosed 0, exits the same way.
+                    tree.SelectedNode = Harness.FindNode(tree.Nodes, "News");
+                    form.Close();
+                    Assert.True(form.IsDisposed);
+                }
+                using(frmMain form = Harness.Start())
+                {
+                    Assert.Equal("News", Harness.Get<TreeView>(form, "tvFeeds").SelectedNode.Text);
                 }
             }
             finally
