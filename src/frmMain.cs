@@ -1020,7 +1020,9 @@ namespace RSSConnect
         private void frmMain_Resize(object sender, System.EventArgs e)
         {
             // Minimizing hides the window into the tray only when the option is exactly "1".
-            if(this.WindowState == FormWindowState.Minimized && AppOptions.Instance.GetOption("hideWhenMinimized").ToString().CompareTo("1") == 0)
+            // Mono raises Resize, still minimized, while ShowAsTrayIcon(false) shows the window
+            // again; the tray icon is still visible then, so that Resize is ignored.
+            if(this.WindowState == FormWindowState.Minimized && !trayRSSConnect.Visible && AppOptions.Instance.GetOption("hideWhenMinimized").ToString().CompareTo("1") == 0)
             {
                 ShowAsTrayIcon(true);
             }
@@ -3031,9 +3033,9 @@ namespace RSSConnect
 
         private void ShowAsTrayIcon(bool flag)
         {
-            trayRSSConnect.Visible  =   flag;
             // The tray icon and the window are exclusive. Restoring always maximizes.
             this.Visible            =   !flag;
+            trayRSSConnect.Visible  =   flag;
 
             if(!flag)
                 this.WindowState    =   FormWindowState.Maximized;

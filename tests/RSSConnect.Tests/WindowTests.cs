@@ -193,6 +193,36 @@ namespace RSSConnect.Tests
         }
 
         [Fact]
+        public void MinimizingHidesToTrayAndOpenRestoresEveryTime()
+        {
+            // Only a window manager minimizes a window: openbox runs on the test display meanwhile.
+            System.Diagnostics.Process windowManager = System.Diagnostics.Process.Start("openbox");
+            AppOptions.Instance.SetOption("hideWhenMinimized", "1");
+            Harness.WriteFeeds("");
+            try
+            {
+                Harness.WaitFor(() => false, 1000);
+                using(frmMain form = Harness.Start())
+                {
+                    NotifyIcon tray = Harness.Get<NotifyIcon>(form, "trayRSSConnect");
+                    for(int i = 0; i < 2; i++)
+                    {
+                        form.WindowState = FormWindowState.Minimized;
+                        Assert.True(Harness.WaitFor(() => tray.Visible && !form.Visible), "minimize " + i);
+                        Harness.Click(form, "traymenuOpen_Click");
+                        Harness.WaitFor(() => false, 1000);
+                        Assert.True(form.Visible && !tray.Visible, "open " + i);
+                    }
+                }
+            }
+            finally
+            {
+                windowManager.Kill();
+                AppOptions.Instance.SetOption("hideWhenMinimized", "0");
+            }
+        }
+
+        [Fact]
         public void AboutBoxShowsVersion()
         {
             Harness.WriteFeeds("");
