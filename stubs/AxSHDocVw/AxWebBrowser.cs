@@ -77,9 +77,18 @@ namespace AxSHDocVw
 
         private void ShowPage(string url)
         {
+            // The program navigates from a timer thread too. Like the COM control it stands in
+            // for, the page changes on the control's own thread: Mono's TextBox hangs otherwise.
+            if(InvokeRequired)
+            {
+                Invoke(new Action<string>(ShowPage), url);
+                return;
+            }
             string content = "";
             if(File.Exists(url))
                 content = File.ReadAllText(url);
+            // Mono's TextBox fails when its text is replaced under an active selection.
+            page.SelectionLength = 0;
             page.Text = url + Environment.NewLine + Environment.NewLine + content;
             if(StatusTextChange != null)
                 StatusTextChange(this, new DWebBrowserEvents2_StatusTextChangeEvent(url));
