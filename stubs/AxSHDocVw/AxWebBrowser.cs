@@ -79,7 +79,7 @@ namespace AxSHDocVw
         {
             // The program navigates from a timer thread too. Like the COM control it stands in
             // for, the page changes on the control's own thread: Mono's TextBox hangs otherwise.
-            if(InvokeRequired)
+            if(InvokeRequired && IsHandleCreated)
             {
                 Invoke(new Action<string>(ShowPage), url);
                 return;
