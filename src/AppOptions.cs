@@ -90,8 +90,6 @@ namespace RSSConnect
         // The options file is read from the current working directory, while StopWords.txt is read
         // from the application folder.
         xmlDoc.Load(this.optionsXMLFileName);
-        // Load the stop words too.
-        LoadStopWords();
       }
       catch(Exception ex)
       {
@@ -99,6 +97,8 @@ namespace RSSConnect
         // SetOption may save a rootless document or fail.
         DebugLog.Instance.REPORT(ex);
       }
+      // Load the stop words too, even when the options file could not be read.
+      LoadStopWords();
     }
 
     /// <summary>

@@ -119,6 +119,8 @@ namespace RSSConnect
               }
               else
               {
+                // The first non-stop word seeds the result list, even when it matched no rows.
+                bool isFirstWord = isEmptySearch;
                 // If there are any non-stopwords then mark isEmptySearch flag.
                 isEmptySearch = false;
 
@@ -133,10 +135,10 @@ namespace RSSConnect
 
                 // This is the first iteration 
                 //  of the current multi word search criteria.
-                if(resultRowIDs.Length <= 0)
+                if(isFirstWord)
                 {
-                  // The first matching word seeds the result list, and this branch is taken again
-                  // whenever the running list has become empty.
+                  // Later words only add to or narrow this list, so an empty list stays empty in
+                  // an all-words search.
                   resultRowIDs = rowIDs;
                 }
                     // A searchTypeEnum with value 0 appends the row ids

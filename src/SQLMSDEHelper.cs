@@ -97,12 +97,14 @@ namespace RSSConnect
                             }
                             else
                             {
+                                bool isFirstWord = noStopWordsFound;
                                 noStopWordsFound = false;
                                 SqlCommand cmd = new SqlCommand(s, con);
                                 cmd.Parameters.AddWithValue("@word", word);
                                 string rowIDs = Convert.ToString(cmd.ExecuteScalar());
-                                // The first word that is not a stop word seeds the list.
-                                if(searchRowIds.Length <=0)
+                                // The first word that is not a stop word seeds the list, even when
+                                // it matched no rows.
+                                if(isFirstWord)
                                     searchRowIds = rowIDs;
                                 else if(searchType == searchTypeEnum.anyWords)
                                 {

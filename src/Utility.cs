@@ -110,9 +110,10 @@ namespace RSSConnect
                         xmlHttp.send(nil);
                         if(xmlHttp.status == 200)
                         {
-                            // The response text is written as UTF-16 and then reloaded from disk,
-                            // so the document is parsed from the cached copy.
-                            StreamWriter sw = new StreamWriter(localFileName, false, System.Text.Encoding.Unicode);
+                            // The response text is written as UTF-8, the encoding an XML
+                            // declaration most often names, and then reloaded from disk, so the
+                            // document is parsed from the cached copy.
+                            StreamWriter sw = new StreamWriter(localFileName, false, System.Text.Encoding.UTF8);
                             sw.Write(xmlHttp.responseText);
                             sw.Close();
                             tempUrl = localFileName;

@@ -30,6 +30,7 @@ namespace RSSConnect
         Hashtable                               feedList;
         Hashtable                               favList;
         Synchronizer                            threadSyncData          =   new Synchronizer();
+        System.Threading.Timer                  feedsTimer;
 
         #endregion Member Variables
         
@@ -1094,8 +1095,8 @@ namespace RSSConnect
                     // first one clicked.
                     TimerCallback   callback    =   new TimerCallback(TimerFeeds);
 
-                    // start the timer
-                    new System.Threading.Timer(callback, null, 750, -1 );
+                    // start the timer; the field keeps it from being collected before it fires
+                    feedsTimer  =   new System.Threading.Timer(callback, null, 750, -1 );
                 }
                 else
                     DebugLog.Instance.DEBUG3("Skipping...");
@@ -3870,8 +3871,10 @@ namespace RSSConnect
                 // inside this Timer method so that we can do fancy moves later, like slow down node querying
                 // e.g. by 1 second on every specific folder
                 // but we spare it for later phases as more proof of concepts the better for now.
+                // ShowRSS works on the tree, status bar and browser, so it runs on the window's
+                // own thread.
                 if(threadSyncData.IsInThread)
-                    ShowRSS(false);
+                    Invoke(new Func<bool, bool>(ShowRSS), false);
             }
             catch (Exception ex)
             {

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text;
 using System.Windows.Forms;
 using RSSConnect;
 using Xunit;
@@ -45,8 +46,17 @@ namespace RSSConnect.Tests
                     StatusBarPanel treeInfo = Harness.Get<StatusBarPanel>(form, "statusBarPanelTreeInfo");
                     StatusBarPanel browserInfo = Harness.Get<StatusBarPanel>(form, "statusBarPanelBrowserDetails");
 
-                    tree.SelectedNode = Harness.FindNode(tree.Nodes, "Local News");
-                    Assert.True(Harness.WaitFor(() => treeInfo.Text.Contains("local cache last updated")), treeInfo.Text);
+                    // The feed is shown through the window's own thread, as Windows Forms requires.
+                    Control.CheckForIllegalCrossThreadCalls = true;
+                    try
+                    {
+                        tree.SelectedNode = Harness.FindNode(tree.Nodes, "Local News");
+                        Assert.True(Harness.WaitFor(() => treeInfo.Text.Contains("local cache last updated")), treeInfo.Text);
+                    }
+                    finally
+                    {
+                        Control.CheckForIllegalCrossThreadCalls = false;
+                    }
                     Assert.StartsWith("Local News", treeInfo.Text);
 
                     string cacheFile = new Utility().GetCacheFileNameFromUrl(url);
@@ -61,6 +71,14 @@ namespace RSSConnect.Tests
 
                     Harness.Click(form, "menuRefreshCurrentFeed_Click");
                     Assert.Equal(2, server.HitCount("news.xml"));
+
+                    // A feed that declares UTF-8 but holds a Latin-1 byte fails to load and is
+                    // fetched again through XMLHTTP, then read from the cache file.
+                    string latinUrl = server.BaseUrl + "latin.xml";
+                    server.Files["latin.xml"] = Encoding.GetEncoding("ISO-8859-1").GetBytes(Harness.SampleRss.Replace("Weather", "Caf\u00e9"));
+                    Utility utility = new Utility();
+                    Assert.Equal(2, utility.DownloadAndSave(latinUrl, utility.GetCacheFileNameFromUrl(latinUrl), false).selectNodes("//item").length);
+                    Assert.Equal(2, server.HitCount("latin.xml"));
                 }
             }
         }

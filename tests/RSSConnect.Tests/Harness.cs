@@ -135,7 +135,8 @@ namespace RSSConnect.Tests
     }
 
     /// <summary>
-    /// Serves the given paths on a free loopback port and counts the requests for each.
+    /// Serves the given paths (text as UTF-8, or bytes) on a free loopback port and counts the
+    /// requests for each.
     /// </summary>
     internal sealed class LocalServer : IDisposable
     {
@@ -165,9 +166,9 @@ namespace RSSConnect.Tests
                 catch(Exception) { return; }
                 string path = context.Request.Url.AbsolutePath.TrimStart('/');
                 Hits[path] = (Hits[path] == null ? 0 : (int)Hits[path]) + 1;
-                string body = (string)Files[path];
+                object body = Files[path];
                 context.Response.StatusCode = body == null ? 404 : 200;
-                byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
+                byte[] bytes = body as byte[] ?? Encoding.UTF8.GetBytes((string)body ?? "not found");
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
             }

@@ -58,6 +58,8 @@ namespace RSSConnect.Tests
             Assert.Contains("Parser weather", all);
             Assert.DoesNotContain("Parser released", all);
             Assert.Contains("Search results for: parser WEATHER", all);
+            // A word with no index entry leaves an all-words search empty.
+            Assert.Contains("0 found.", File.ReadAllText(utility.PerformSearch("nothingmatches parser", searchTypeEnum.allWords)));
 
             string any = File.ReadAllText(utility.PerformSearch("released report", searchTypeEnum.anyWords));
             Assert.Contains("Parser released", any);
