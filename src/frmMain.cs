@@ -2241,8 +2241,14 @@ namespace RSSConnect
                                                 // With a null resolver the cached OPML file's
                                                 // external DTDs or entities are not fetched.
                                                 thisXMLReader.XmlResolver   =   null;
-                                                ProcessXML(thisXMLReader, newTreeNode);
-                                                thisXMLReader.Close();
+                                                try
+                                                {
+                                                    ProcessXML(thisXMLReader, newTreeNode);
+                                                }
+                                                finally
+                                                {
+                                                    thisXMLReader.Close();
+                                                }
                                             }
                                             else
                                             {
@@ -2441,8 +2447,9 @@ namespace RSSConnect
                 LoadFavXMLInDOM();
                 if(favFeedUrl != null)
                 {
-                    //Select node
-                    XmlNode singleNode  =   favXMLDoc.SelectSingleNode(@"/Fav/add[@key='" + favFeedUrl + "']");
+                    //Select node, quoting the address with the quote mark it does not contain
+                    string  quote       =   favFeedUrl.IndexOf("'") >= 0 ? "\"" : "'";
+                    XmlNode singleNode  =   favXMLDoc.SelectSingleNode(@"/Fav/add[@key=" + quote + favFeedUrl + quote + "]");
                     if(singleNode != null)
                     {
                         singleNode.RemoveAll(); // remove all attribute and child nodes
@@ -2476,8 +2483,9 @@ namespace RSSConnect
                     activeFeedUrl   =   ((TreeNodeTag)activeTreeNode.Tag).feedUrl;
                     activeNodeText  =   activeTreeNode.Text;
 
-                    //Select node
-                    XmlNode singleNode = favXMLDoc.SelectSingleNode(@"/Fav/add[@key='" + activeFeedUrl + "']");
+                    //Select node, quoting the address with the quote mark it does not contain
+                    string  quote   =   activeFeedUrl.IndexOf("'") >= 0 ? "\"" : "'";
+                    XmlNode singleNode = favXMLDoc.SelectSingleNode(@"/Fav/add[@key=" + quote + activeFeedUrl + quote + "]");
                     if(singleNode == null)
                     {
                         DebugLog.Instance.DEBUG3("Adding new Favorite node " + activeFeedUrl + " " + activeNodeText);
@@ -2994,6 +3002,10 @@ namespace RSSConnect
                 tcmProperties.Enabled           =   enableMenu;
                 tcmRename.Enabled               =   enableMenu;
                 menuViewHomePage.Enabled   		=	enableMenu;
+                // Untagged nodes such as the root take new children and are no OPML list.
+                tcmAdd.Enabled                  =   true;
+                menuNewFeed.Enabled             =   true;
+                tcmRefreshOPML.Enabled          =   false;
                 if(selectedTreeNode != null && selectedTreeNode.Tag != null)
                 {
                     nodeTypeEnum    nodeType    =   ((TreeNodeTag)selectedTreeNode.Tag).nodeType;
@@ -3102,12 +3114,11 @@ namespace RSSConnect
                     else
                         node	=	curNode.Nodes.Add(thisFavFolder.Name);
 
-                    // A folder with no subfolders gets its .url files. A folder with subfolders
-                    // recurses into them.
-                    if(thisFavFolder.GetDirectories().Length == 0)
-                        LoadFavFromPath(thisFavFolder.FullName, node);
-                    else
+                    // A folder with subfolders recurses into them. Every folder then gets its own
+                    // .url files.
+                    if(thisFavFolder.GetDirectories().Length > 0)
                         LoadFavFromFolder(thisFavFolder, node);
+                    LoadFavFromPath(thisFavFolder.FullName, node);
                 }
             }
             catch (Exception ex)
@@ -3263,8 +3274,14 @@ namespace RSSConnect
                     // The old children are cleared before re-parsing, because ProcessXML only
                     // appends.
                     treeNode.Nodes.Clear();
-                    ProcessXML(thisXMLReader, treeNode);
-                    thisXMLReader.Close();
+                    try
+                    {
+                        ProcessXML(thisXMLReader, treeNode);
+                    }
+                    finally
+                    {
+                        thisXMLReader.Close();
+                    }
 
                     // while we are at it, save the OPML download date time
                     statusBarPanelTreeInfo.Text = GetOPMLLastUpdatedDateTime(tvFeeds.SelectedNode);
@@ -3553,7 +3570,7 @@ namespace RSSConnect
                             DebugLog.Instance.REPORT(ex);
                         }
                     }
-                    if(curNode != null && curNode.Tag != null && (((TreeNodeTag)treeNode.Tag).nodeType &nodeTypeEnum.folderNode) == nodeTypeEnum.folderNode)
+                    if(curNode != null && curNode.Tag != null && (treeNode.Tag == null || (((TreeNodeTag)treeNode.Tag).nodeType &nodeTypeEnum.folderNode) == nodeTypeEnum.folderNode))
                     {
                         CleanFeedListForNode(curNode);
                     }
@@ -3601,8 +3618,8 @@ namespace RSSConnect
 
                 DebugLog.Instance.DEBUG2("Moving " + dragNodename + " to " + curNodename);
 
-                // Check that the node can be moved.
-                if(DestinationNode.FullPath.IndexOf(nodeToBeMoved.FullPath) >= 0)
+                // Check that the node can be moved: not onto itself or one of its descendants.
+                if((DestinationNode.FullPath + tvFeeds.PathSeparator).IndexOf(nodeToBeMoved.FullPath + tvFeeds.PathSeparator) >= 0)
                     return;
                 // Check that the destination node is not already the parent.
                 if(DestinationNode == nodeToBeMoved.Parent)
@@ -3745,9 +3762,10 @@ namespace RSSConnect
                                     DebugLog.Instance.REPORT(ex);
                                 }
                             }
-                            // A folder's descendants are removed from feedList before the tree
-                            // nodes disappear. After Remove the subtree could no longer be walked.
-                            if(selectedTreeNode != null && selectedTreeNode.Tag != null && (((TreeNodeTag)selectedTreeNode.Tag).nodeType &nodeTypeEnum.folderNode) == nodeTypeEnum.folderNode)
+                            // The descendants of a folder or of the untagged root are removed
+                            // from feedList before the tree nodes disappear. After Remove the
+                            // subtree could no longer be walked.
+                            if(selectedTreeNode != null && (selectedTreeNode.Tag == null || (((TreeNodeTag)selectedTreeNode.Tag).nodeType &nodeTypeEnum.folderNode) == nodeTypeEnum.folderNode))
                             {
                                 DebugLog.Instance.DEBUG3("Recursively cleaning up FeedList for folder " + curNodename);
                                 CleanFeedListForNode(selectedTreeNode);

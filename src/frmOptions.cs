@@ -1207,16 +1207,17 @@ namespace RSSConnect
 
 		private void ChangeDBType(DBType newType)
 		{			
-			// Switching to SQL enables Empty Password whether or not a password is typed;
-			// txtPassword_TextChanged corrects this on the next edit.
+			// Switching to SQL enables the login fields unless Windows authentication is on, and
+			// Empty Password whether or not a password is typed; txtPassword_TextChanged corrects
+			// this on the next edit.
 			bool isSqlEnabled = (newType == DBType.SQLorMSDE);
 			this.comboSQLServer.Enabled = isSqlEnabled;
-			this.txtLoginID.Enabled = isSqlEnabled;			
-			this.txtPassword.Enabled = isSqlEnabled;
+			this.txtLoginID.Enabled = isSqlEnabled && !this.chkNTAuthentication.Checked;			
+			this.txtPassword.Enabled = isSqlEnabled && !this.chkNTAuthentication.Checked;
 			this.chkNTAuthentication.Enabled = isSqlEnabled;
 			this.comboDatabase.Enabled = isSqlEnabled;
-			this.chkSavePassword.Enabled = isSqlEnabled;
-			this.chkEmptyPassword.Enabled = isSqlEnabled;
+			this.chkSavePassword.Enabled = isSqlEnabled && !this.chkNTAuthentication.Checked;
+			this.chkEmptyPassword.Enabled = isSqlEnabled && !this.chkNTAuthentication.Checked;
 			this.comboOLEDBConnStr.Enabled = !isSqlEnabled;
 		}
 
