@@ -77,13 +77,6 @@ namespace AxSHDocVw
 
         private void ShowPage(string url)
         {
-            // The program navigates from a timer thread too. Like the COM control it stands in
-            // for, the page changes on the control's own thread: Mono's TextBox hangs otherwise.
-            if(InvokeRequired && IsHandleCreated)
-            {
-                Invoke(new Action<string>(ShowPage), url);
-                return;
-            }
             string content = "";
             if(File.Exists(url))
                 content = File.ReadAllText(url);
