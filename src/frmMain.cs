@@ -2090,8 +2090,8 @@ namespace RSSConnect
                     tvWebSites.Nodes.Add("Web Sites");
 
                 rootNode                =   tvFeeds.Nodes[0];
-                rootNode.ImageIndex     =   1;
-                rootNode.SelectedImageIndex =   1;
+                rootNode.ImageIndex     =   (int)feedTreeImageEnum.home;
+                rootNode.SelectedImageIndex =   (int)feedTreeImageEnum.home;
 
                 webSitesRootNode        =   tvWebSites.Nodes[0];
 
@@ -2183,14 +2183,14 @@ namespace RSSConnect
                                     case "xmlUrl" :         // for OPML nodes
                                         ((TreeNodeTag)newTreeNode.Tag).feedUrl  =   reader.Value.ToString();
                                         ((TreeNodeTag)newTreeNode.Tag).nodeType =   nodeTypeEnum.feedNode | nodeTypeEnum.childNodeToOPML;
-                                        newTreeNode.ImageIndex                  =   2;
-                                        newTreeNode.SelectedImageIndex          =   2;
+                                        newTreeNode.ImageIndex                  =   (int)feedTreeImageEnum.feed;
+                                        newTreeNode.SelectedImageIndex          =   (int)feedTreeImageEnum.feed;
                                         break;
                                     case "feedUrl" :
                                         ((TreeNodeTag)newTreeNode.Tag).feedUrl  =   reader.Value.ToString();
                                         ((TreeNodeTag)newTreeNode.Tag).nodeType =   nodeTypeEnum.feedNode;
-                                        newTreeNode.ImageIndex                  =   2;
-                                        newTreeNode.SelectedImageIndex          =   2;
+                                        newTreeNode.ImageIndex                  =   (int)feedTreeImageEnum.feed;
+                                        newTreeNode.SelectedImageIndex          =   (int)feedTreeImageEnum.feed;
                                         break;
                                     case "title" :          // for OPML nodes also
                                     case "text":
@@ -2204,8 +2204,8 @@ namespace RSSConnect
                                         strType     =   "";
                                         if(strType.CompareTo("FOLDER") == 0)
                                         {
-                                            newTreeNode.ImageIndex          =   0;
-                                            newTreeNode.SelectedImageIndex  =   0;
+                                            newTreeNode.ImageIndex          =   (int)feedTreeImageEnum.folder;
+                                            newTreeNode.SelectedImageIndex  =   (int)feedTreeImageEnum.folder;
                                             ((TreeNodeTag)newTreeNode.Tag).nodeType =    ((TreeNodeTag)newTreeNode.Tag).nodeType | nodeTypeEnum.folderNode;
                                             // Recursion happens while the reader is still inside
                                             // this element's attributes. Children are attached to
@@ -2217,8 +2217,8 @@ namespace RSSConnect
                                         // this node is an OPML container node. go and try to retrieve the URL.
                                         try
                                         {
-                                            newTreeNode.ImageIndex          =   3;
-                                            newTreeNode.SelectedImageIndex  =   3;
+                                            newTreeNode.ImageIndex          =   (int)feedTreeImageEnum.opml;
+                                            newTreeNode.SelectedImageIndex  =   (int)feedTreeImageEnum.opml;
 
                                             // An OPML container's children come from the
                                             // downloaded list, not from the feeds file. Each load
@@ -2804,12 +2804,12 @@ namespace RSSConnect
                 try
                 {
                     // A node marked as a folder that has a URL but no children is shown with the
-                    // feed icon (index 2).
+                    // feed icon.
                     if(treeNode != null && treeNode.Tag != null && treeNode.Nodes.Count <= 0 && ((TreeNodeTag)treeNode.Tag).feedUrl != null
                         && ( ((TreeNodeTag)treeNode.Tag).nodeType & nodeTypeEnum.folderNode) == nodeTypeEnum.folderNode)
                     {
-                        treeNode.ImageIndex             =   2;
-                        treeNode.SelectedImageIndex     =   2;
+                        treeNode.ImageIndex             =   (int)feedTreeImageEnum.feed;
+                        treeNode.SelectedImageIndex     =   (int)feedTreeImageEnum.feed;
                     }
                 }
                 catch (Exception ex)
@@ -3237,8 +3237,8 @@ namespace RSSConnect
                 ((TreeNodeTag)newNode.Tag).nodeType     =   nodeTypeEnum.folderNode;
                 newNode.Text                =   newNodeName;
                 curNode.Nodes.Add(newNode);
-                newNode.ImageIndex          =   0;
-                newNode.SelectedImageIndex  =   0;
+                newNode.ImageIndex          =   (int)feedTreeImageEnum.folder;
+                newNode.SelectedImageIndex  =   (int)feedTreeImageEnum.folder;
 				tvFeeds.SelectedNode        =   newNode;
 
                 if(beginRename)
@@ -3514,8 +3514,8 @@ namespace RSSConnect
                 ((TreeNodeTag)newNode.Tag).feedUrl      =   feedUrl;
                 newNode.Text                =   nodeTitle;
                 treeNode.Nodes.Add(newNode);
-                newNode.ImageIndex          =   2;
-                newNode.SelectedImageIndex  =   2;
+                newNode.ImageIndex          =   (int)feedTreeImageEnum.feed;
+                newNode.SelectedImageIndex  =   (int)feedTreeImageEnum.feed;
 
                 try{feedList[feedUrl]    =   nodeTitle;}
                 catch(Exception ex)
@@ -3637,9 +3637,9 @@ namespace RSSConnect
                     // Add the dragged node to the destination node.
                     DestinationNode.Nodes.Add(newNode);
 
-                    // The drop target now holds a child, so it gets the folder icon (index 0).
-                    DestinationNode.ImageIndex          =   0;
-                    DestinationNode.SelectedImageIndex  =   0;
+                    // The drop target now holds a child, so it gets the folder icon.
+                    DestinationNode.ImageIndex          =   (int)feedTreeImageEnum.folder;
+                    DestinationNode.SelectedImageIndex  =   (int)feedTreeImageEnum.folder;
                     tvFeeds.SelectedNode                =   newNode;
                 }
 
