@@ -122,7 +122,7 @@ namespace RSSConnect
           // expression and is reported as an error.
           if(n != null)
           {
-            retVal = n.Value.ToString();
+            retVal = n.Value;
           }
         }
       }

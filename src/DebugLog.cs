@@ -37,7 +37,7 @@ namespace RSSConnect
 			try 
 			{
 				//Get the debug log level defined in the .config, log with 0 when not found, set the log
-				string configLogLevel = (string)ConfigurationSettings.AppSettings["DebugLogLevel"];
+				string configLogLevel = ConfigurationSettings.AppSettings["DebugLogLevel"];
 				try 
 				{
 					if(configLogLevel != null)

@@ -1023,7 +1023,7 @@ namespace RSSConnect
             // Minimizing hides the window into the tray only when the option is exactly "1".
             // Mono raises Resize, still minimized, while ShowAsTrayIcon(false) shows the window
             // again; the tray icon is still visible then, so that Resize is ignored.
-            if(this.WindowState == FormWindowState.Minimized && !trayRSSConnect.Visible && AppOptions.Instance.GetOption("hideWhenMinimized").ToString().CompareTo("1") == 0)
+            if(this.WindowState == FormWindowState.Minimized && !trayRSSConnect.Visible && AppOptions.Instance.GetOption("hideWhenMinimized").CompareTo("1") == 0)
             {
                 ShowAsTrayIcon(true);
             }
@@ -1031,7 +1031,7 @@ namespace RSSConnect
 
         private void frmMain_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if(AppOptions.Instance.GetOption("hideWhenClosed").ToString().CompareTo("1") == 0)
+            if(AppOptions.Instance.GetOption("hideWhenClosed").CompareTo("1") == 0)
             {
                 ShowAsTrayIcon(true);
                 // Closing is cancelled and the app keeps running in the tray. Exit goes through
@@ -1090,13 +1090,13 @@ namespace RSSConnect
                     {
                         threadSyncData.IsInThread   =   true;
                     }
-                    // A one-shot timer (period -1) runs TimerFeeds once, 750 ms after the first
+                    // A one-shot timer (no period) runs TimerFeeds once, 750 ms after the first
                     // selection. By then SelectedNode holds the node the user settled on, not the
                     // first one clicked.
                     TimerCallback   callback    =   new TimerCallback(TimerFeeds);
 
                     // start the timer; the field keeps it from being collected before it fires
-                    feedsTimer  =   new System.Threading.Timer(callback, null, 750, -1 );
+                    feedsTimer  =   new System.Threading.Timer(callback, null, 750, Timeout.Infinite );
                 }
                 else
                     DebugLog.Instance.DEBUG3("Skipping...");
@@ -1327,21 +1327,21 @@ namespace RSSConnect
 
                 // auto scrolling stuff
                 // Retrieve the client coordinates of the drop location.
-                Point   targetDropAtPoint   =   ((TreeView)tvFeeds).PointToClient(new Point(e.X, e.Y));
+                Point   targetDropAtPoint   =   tvFeeds.PointToClient(new Point(e.X, e.Y));
 			
                 // tvHeight is the distance from the cursor to the tree's bottom edge. In the lower
                 // half the next node is scrolled into view, in the upper half the previous one.
                 // For example, in a tree 300 high, a drop at Y=250 gives 50 and scrolls down.
-                int tvHeight                =   ((TreeView)tvFeeds).Height - targetDropAtPoint.Y;
-                if(tvHeight < ((TreeView)tvFeeds).Height/2 && tvHeight > 0)
+                int tvHeight                =   tvFeeds.Height - targetDropAtPoint.Y;
+                if(tvHeight < tvFeeds.Height/2 && tvHeight > 0)
                 {
-                    TreeNode    targetDropNode  =   ((TreeView)tvFeeds).GetNodeAt(targetDropAtPoint.X, targetDropAtPoint.Y);
+                    TreeNode    targetDropNode  =   tvFeeds.GetNodeAt(targetDropAtPoint.X, targetDropAtPoint.Y);
                     if(targetDropNode != null && targetDropNode.NextVisibleNode != null)
                         targetDropNode.NextVisibleNode.EnsureVisible();
                 }
-                if(tvHeight > ((TreeView)tvFeeds).Height/2 && tvHeight < ((TreeView)tvFeeds).Height)
+                if(tvHeight > tvFeeds.Height/2 && tvHeight < tvFeeds.Height)
                 {
-                    TreeNode    targetDropNode  =   ((TreeView)tvFeeds).GetNodeAt(targetDropAtPoint.X, targetDropAtPoint.Y);
+                    TreeNode    targetDropNode  =   tvFeeds.GetNodeAt(targetDropAtPoint.X, targetDropAtPoint.Y);
                     if(targetDropNode != null && targetDropNode.PrevVisibleNode != null)
                         targetDropNode.PrevVisibleNode.EnsureVisible();
                 }
@@ -2181,13 +2181,13 @@ namespace RSSConnect
                                 switch(reader.Name)
                                 {
                                     case "xmlUrl" :         // for OPML nodes
-                                        ((TreeNodeTag)newTreeNode.Tag).feedUrl  =   reader.Value.ToString();
+                                        ((TreeNodeTag)newTreeNode.Tag).feedUrl  =   reader.Value;
                                         ((TreeNodeTag)newTreeNode.Tag).nodeType =   nodeTypeEnum.feedNode | nodeTypeEnum.childNodeToOPML;
                                         newTreeNode.ImageIndex                  =   (int)feedTreeImageEnum.feed;
                                         newTreeNode.SelectedImageIndex          =   (int)feedTreeImageEnum.feed;
                                         break;
                                     case "feedUrl" :
-                                        ((TreeNodeTag)newTreeNode.Tag).feedUrl  =   reader.Value.ToString();
+                                        ((TreeNodeTag)newTreeNode.Tag).feedUrl  =   reader.Value;
                                         ((TreeNodeTag)newTreeNode.Tag).nodeType =   nodeTypeEnum.feedNode;
                                         newTreeNode.ImageIndex                  =   (int)feedTreeImageEnum.feed;
                                         newTreeNode.SelectedImageIndex          =   (int)feedTreeImageEnum.feed;
@@ -2711,18 +2711,16 @@ namespace RSSConnect
 
                 statusBarPanelTreeInfo.Text =   strNodeText;
 
-                // clean up the RSS link
-                string  curFeedUrl  =   rssUrl.ToString();
-                DebugLog.Instance.DEBUG3("feedUrl = " + curFeedUrl);
+                DebugLog.Instance.DEBUG3("feedUrl = " + rssUrl);
                 Utility	myUtility		=	new Utility();
 
                 // Get the cache file for this URL
-                string	strCacheFileName=	myUtility.GetCacheFileNameFromUrl(curFeedUrl);
+                string	strCacheFileName=	myUtility.GetCacheFileNameFromUrl(rssUrl);
 
                 DebugLog.Instance.DEBUG3("cache File Name= " + strCacheFileName);
 
                 // this function is overloaded. Passing true/false will prevent or perform downloading again
-                xmlDoc30Srvr	=	myUtility.DownloadAndSave(curFeedUrl, strCacheFileName, !refreshCache );
+                xmlDoc30Srvr	=	myUtility.DownloadAndSave(rssUrl, strCacheFileName, !refreshCache );
 
                 if(applyXSLT)
                 {

@@ -1195,7 +1195,7 @@ namespace RSSConnect
 					// be hidden.
 					if (c.GetType().ToString() == "System.Windows.Forms.Panel")
 					{
-						((Panel)c).Visible = state;
+						c.Visible = state;
 					}
 				}
 			}
