@@ -80,7 +80,6 @@ namespace RSSConnect
       try
       {
         dbConnection.Open();
-        Utility u = new Utility();
 
         // Select the Title, Date, Link, Description
         //   fields for the resulting row ids.
@@ -141,12 +140,12 @@ namespace RSSConnect
                   // an all-words search.
                   resultRowIDs = rowIDs;
                 }
-                    // A searchTypeEnum with value 0 appends the row ids
+                    // An any-words search appends the row ids
                     //  found for the current word.
-                else if((int)searchType == 0)
+                else if(searchType == searchTypeEnum.anyWords)
                 {
-                  // Value 0 means any-word search: lists are concatenated, so a row matching two
-                  // words appears twice, e.g. "3,7," + "7,9," gives "3,7,7,9,".
+                  // Lists are concatenated, so a row matching two words appears twice, e.g.
+                  // "3,7," + "7,9," gives "3,7,7,9,".
                   resultRowIDs += rowIDs;
                 }
                 else
@@ -287,25 +286,25 @@ namespace RSSConnect
       int recordCount = 0; // Number of records indexed.
 
       // Connect to the database
-      OleDbConnection cnn1 = new OleDbConnection(this.connectionString);
-      // A second connection is needed because cnn1 stays busy with the open reader while index
-      // rows are written through cnn2.
-      OleDbConnection cnn2 = new OleDbConnection(this.connectionString);
+      OleDbConnection readerConnection = new OleDbConnection(this.connectionString);
+      // A second connection is needed because readerConnection stays busy with the open reader
+      // while index rows are written through indexConnection.
+      OleDbConnection indexConnection = new OleDbConnection(this.connectionString);
 
       string indexSQL = "SELECT COUNT([Word]) FROM [tblIndex] WHERE [Word] = ?";
 
       try
       {
         // Open the db connections.
-        cnn1.Open();
-        cnn2.Open();
+        readerConnection.Open();
+        indexConnection.Open();
 
-        OleDbCommand cmd1 = new OleDbCommand();
-        cmd1.Connection = cnn2;
+        OleDbCommand indexCmd = new OleDbCommand();
+        indexCmd.Connection = indexConnection;
 
         // Get the row id, title and description of records whose Indexed flag is not set.
         OleDbCommand cmd = new OleDbCommand("SELECT [RowID], [Title], [Description] FROM " +
-          "[tblFeeds] WHERE Indexed = 0", cnn1);
+          "[tblFeeds] WHERE Indexed = 0", readerConnection);
 
         // Only rows with Indexed = 0 are read, so running this again processes just newly inserted
         // feeds.
@@ -331,7 +330,7 @@ namespace RSSConnect
             }
 
             // Get the index key words.
-            Hashtable words = u.GetIndexWords("" + titleText + " " + descText + "");
+            Hashtable words = u.GetIndexWords(titleText + " " + descText);
 
             // Construct index entries in the db for each valid word.
             foreach(string word in words.Keys)
@@ -340,40 +339,40 @@ namespace RSSConnect
               {
                 // Lookup the index entry. 
                 // This returns a current list of rows that contain the word.
-                cmd1.Parameters.Clear();
-                cmd1.CommandText = indexSQL;
-                cmd1.Parameters.AddWithValue("@Word", word.Trim());
+                indexCmd.Parameters.Clear();
+                indexCmd.CommandText = indexSQL;
+                indexCmd.Parameters.AddWithValue("@Word", word.Trim());
                 // A count of zero means the word has no index row yet, so a new one is inserted
                 // with a one-id list such as "12,".
-                if(Convert.ToInt32(cmd1.ExecuteScalar()) <= 0)
+                if(Convert.ToInt32(indexCmd.ExecuteScalar()) <= 0)
                 {
                   // Insert the fresh word index.
-                  cmd1.Parameters.Clear();
-                  cmd1.CommandText = "INSERT INTO [tblIndex] " +
+                  indexCmd.Parameters.Clear();
+                  indexCmd.CommandText = "INSERT INTO [tblIndex] " +
                     "([Word], [FeedsRowIDs]) VALUES (?, ?)";
-                  cmd1.Parameters.AddWithValue("@Word", word.Trim());
-                  cmd1.Parameters.AddWithValue("@FeedsRowIDs", rowID.ToString() + ",");
+                  indexCmd.Parameters.AddWithValue("@Word", word.Trim());
+                  indexCmd.Parameters.AddWithValue("@FeedsRowIDs", rowID.ToString() + ",");
                 }
                 else
                 {
                   // Update the index for this word by returning current list of rows 
                   //  that contain the word from tblIndex field FeedsRowIDs.
-                  cmd1.CommandText = "SELECT [FeedsRowIDs] FROM [tblIndex] " +
+                  indexCmd.CommandText = "SELECT [FeedsRowIDs] FROM [tblIndex] " +
                     "WHERE [Word] = ?";
                   // The existing list keeps its trailing comma, so appending "12," to "3,7,"
                   // yields "3,7,12," with no separator fix-up.
-                  string currRowIDS = Convert.ToString(cmd1.ExecuteScalar());
+                  string currRowIDS = Convert.ToString(indexCmd.ExecuteScalar());
                   currRowIDS = currRowIDS + rowID.ToString() + ",";
                   // Update the tblIndex with the RowID being indexed.
-                  cmd1.Parameters.Clear();
-                  cmd1.CommandText = "UPDATE [tblIndex] SET [FeedsRowIDs] = ? " +
+                  indexCmd.Parameters.Clear();
+                  indexCmd.CommandText = "UPDATE [tblIndex] SET [FeedsRowIDs] = ? " +
                     "WHERE [Word] = ?";
-                  cmd1.Parameters.AddWithValue("@FeedsRowIDs", currRowIDS);
-                  cmd1.Parameters.AddWithValue("@Word", word.Trim());
+                  indexCmd.Parameters.AddWithValue("@FeedsRowIDs", currRowIDS);
+                  indexCmd.Parameters.AddWithValue("@Word", word.Trim());
                 }
                 // Runs whichever INSERT or UPDATE was prepared above; a failure for one word is
                 // logged and indexing continues with the next word.
-                cmd1.ExecuteNonQuery();
+                indexCmd.ExecuteNonQuery();
               }
               catch(Exception ex)
               {
@@ -382,14 +381,14 @@ namespace RSSConnect
             }	// For Each
 
             // Update the record to indicate that it has been indexed. 
-            cmd1.Parameters.Clear();
+            indexCmd.Parameters.Clear();
             // The row is marked indexed even if some of its words failed above, so those words are
             // not retried on a later run.
-            cmd1.CommandText = string.Format("UPDATE [tblFeeds] " +
+            indexCmd.CommandText = string.Format("UPDATE [tblFeeds] " +
               "SET [Indexed] = 1 WHERE [RowID] = {0}", rowID.ToString());
             // If this update fails, recordCount is not incremented and the row is reindexed next
             // time, appending its id to the lists again.
-            cmd1.ExecuteNonQuery();
+            indexCmd.ExecuteNonQuery();
 
             // Increment record count.
             recordCount++;
@@ -410,9 +409,9 @@ namespace RSSConnect
         try
         {
           // Close the connection if open.
-          if(cnn1.State == ConnectionState.Open)
+          if(readerConnection.State == ConnectionState.Open)
           {
-            cnn1.Close();
+            readerConnection.Close();
           }
         }
         catch(Exception)
@@ -420,9 +419,9 @@ namespace RSSConnect
         }
         try
         {
-          if(cnn2.State == ConnectionState.Open)
+          if(indexConnection.State == ConnectionState.Open)
           {
-            cnn2.Close();
+            indexConnection.Close();
           }
         }
         catch(Exception)
@@ -509,45 +508,45 @@ namespace RSSConnect
               {
               }
 
-              XPathExpression exp;
+              XPathExpression dateExp;
               try
               {
-                exp = nav.Compile("string(pubDate)");
-                feedDate = Convert.ToString(nav.Evaluate(exp));
+                dateExp = nav.Compile("string(pubDate)");
+                feedDate = Convert.ToString(nav.Evaluate(dateExp));
                 // Fallback to dc namespace
                 if(feedDate.Length <= 0)
                 {
                   // The dc prefix resolves only through nsManager, so the caller must have
                   // registered it; otherwise Evaluate throws and Date stays empty.
-                  exp = nav.Compile("string(dc:date)");
-                  exp.SetContext(nsManager);
-                  feedDate = Convert.ToString(nav.Evaluate(exp));
+                  dateExp = nav.Compile("string(dc:date)");
+                  dateExp.SetContext(nsManager);
+                  feedDate = Convert.ToString(nav.Evaluate(dateExp));
                 }
               }
               catch(Exception)
               {
               }
 
-              XPathExpression exp1;
+              XPathExpression descExp;
               try
               {
                 // Try the xhtml body first.
-                exp1 = nav.Compile("string(xhtml:body)");
+                descExp = nav.Compile("string(xhtml:body)");
                 // Description prefers xhtml:body, then content:encoded, then plain description; a
                 // missing prefix registration ends the chain with an empty text.
-                exp1.SetContext(nsManager);
-                feedDesc = Convert.ToString(nav.Evaluate(exp1));
+                descExp.SetContext(nsManager);
+                feedDesc = Convert.ToString(nav.Evaluate(descExp));
                 if(feedDesc.Length <= 0)
                 {
-                  exp1 = nav.Compile("string(content:encoded)");
+                  descExp = nav.Compile("string(content:encoded)");
                   // Resolve the content prefix.
-                  exp1.SetContext(nsManager);
-                  feedDesc = Convert.ToString(nav.Evaluate(exp1));
+                  descExp.SetContext(nsManager);
+                  feedDesc = Convert.ToString(nav.Evaluate(descExp));
                   // Fallback to description element.
                   if(feedDesc.Length <= 0)
                   {
-                    exp1 = nav.Compile("string(description)");
-                    feedDesc = Convert.ToString(nav.Evaluate(exp1));
+                    descExp = nav.Compile("string(description)");
+                    feedDesc = Convert.ToString(nav.Evaluate(descExp));
                   }
                 }
               }

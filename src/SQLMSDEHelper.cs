@@ -78,12 +78,11 @@ namespace RSSConnect
             try
             {
                 con.Open();
-                Utility helper = new Utility();
                 string sql = "SELECT [Title], [Date], [Link], [Description] FROM [tblFeeds] WHERE [RowID] IN (";
-                string s = "SELECT [FeedsRowIDs] FROM [tblIndex] WHERE [Word] = @word";
+                string matchSql = "SELECT [FeedsRowIDs] FROM [tblIndex] WHERE [Word] = @word";
                 string wordsIgnored ="";
                 string[] words = searchCriteria.Split(AppOptions.Instance.wordSep);
-                bool noStopWordsFound = true;
+                bool isEmptySearch = true;
                 string searchRowIds = "";
                 foreach(string word in words)
                 {
@@ -97,9 +96,9 @@ namespace RSSConnect
                             }
                             else
                             {
-                                bool isFirstWord = noStopWordsFound;
-                                noStopWordsFound = false;
-                                SqlCommand cmd = new SqlCommand(s, con);
+                                bool isFirstWord = isEmptySearch;
+                                isEmptySearch = false;
+                                SqlCommand cmd = new SqlCommand(matchSql, con);
                                 cmd.Parameters.AddWithValue("@word", word);
                                 string rowIDs = Convert.ToString(cmd.ExecuteScalar());
                                 // The first word that is not a stop word seeds the list, even when
@@ -118,24 +117,24 @@ namespace RSSConnect
                                     // Intersection keeps the order of the current list and re-adds
                                     // the trailing comma, e.g. "3,7,12," with "7,12,20," gives
                                     // "7,12,".
-                                    string tmpString = "";
-                                    string[] sIdArray = searchRowIds.Split(',');
-                                    string[] rowIdsArray = rowIDs.Split(',');
-                                    foreach(string rowId1 in sIdArray)
+                                    string commonIds = "";
+                                    string[] prevIds = searchRowIds.Split(',');
+                                    string[] curIds = rowIDs.Split(',');
+                                    foreach(string prevId in prevIds)
                                     {
-                                        if(rowId1!=null && rowId1.Length>0)
+                                        if(prevId!=null && prevId.Length>0)
                                         {
-                                            foreach(string rowId2 in rowIdsArray)
+                                            foreach(string curId in curIds)
                                             {
-                                                if(rowId2!=null && rowId2.Length>0)
+                                                if(curId!=null && curId.Length>0)
                                                 {
                                                     try
                                                     {
                                                         // IDs are compared as numbers, so " 7" matches "7".
                                                         // A non-numeric entry is logged and skipped.
-                                                        if(Convert.ToInt32(rowId2) == Convert.ToInt32(rowId1))
+                                                        if(Convert.ToInt32(curId) == Convert.ToInt32(prevId))
                                                         {
-                                                            tmpString+=rowId2+",";
+                                                            commonIds+=curId+",";
                                                             break;
                                                         }
                                                     }catch(Exception ex)
@@ -147,7 +146,7 @@ namespace RSSConnect
                                             }
                                         }
                                     }
-                                    searchRowIds = tmpString;
+                                    searchRowIds = commonIds;
                                 }
                      
                             }
@@ -160,7 +159,7 @@ namespace RSSConnect
                 }
 
                 // A query runs only if at least one non-stop word was looked up.
-                if(noStopWordsFound == false && searchRowIds != null)
+                if(isEmptySearch == false && searchRowIds != null)
                 {
                     int searchRowIdsLength = searchRowIds.Length;
                     if(searchRowIdsLength > 1)
@@ -239,19 +238,19 @@ namespace RSSConnect
             DebugLog.Instance.DEBUG3("Database Indexing Started.");
             int count = 0;
             SqlConnection con = new SqlConnection(this.connectionString);
-            SqlConnection con1 = new SqlConnection(this.connectionString);
+            SqlConnection indexCon = new SqlConnection(this.connectionString);
             
             string exists = "SELECT COUNT([Word]) FROM [tblIndex] WHERE [Word] = @word";
 
             try
             {
                 con.Open();
-                con1.Open();
-                SqlCommand cmd1 = new SqlCommand();
-                cmd1.Connection = con1;
+                indexCon.Open();
+                SqlCommand indexCmd = new SqlCommand();
+                indexCmd.Connection = indexCon;
                 SqlCommand cmd = new SqlCommand("SELECT [RowID], [Title], [Description] FROM [tblFeeds] WHERE Indexed = 0", con);
                 SqlDataReader reader = cmd.ExecuteReader();
-                Utility meHelper = new Utility();
+                Utility helper = new Utility();
                 
                 while(reader.Read())
                 {
@@ -260,36 +259,36 @@ namespace RSSConnect
                         int feedsRowId = reader.GetInt32(0);
                         string title = reader.GetString(1);
                         if(title == null) title="";
-                        string cont = reader.GetString(2);
-                        if(cont==null) cont="";
+                        string description = reader.GetString(2);
+                        if(description==null) description="";
                         // GetIndexWords returns each word once per record, so a row ID is appended
                         // at most once per word for that record.
-                        Hashtable stringsFound = meHelper.GetIndexWords(""+title + " " + cont);
+                        Hashtable stringsFound = helper.GetIndexWords(title + " " + description);
                         foreach(string str in stringsFound.Keys)
                         {
                             try
                             {
-                                cmd1.Parameters.Clear();
-                                cmd1.Parameters.AddWithValue("@word", str.Trim());
-                                cmd1.CommandText = exists;
+                                indexCmd.Parameters.Clear();
+                                indexCmd.Parameters.AddWithValue("@word", str.Trim());
+                                indexCmd.CommandText = exists;
                                 // A new word is inserted as "id,"; an existing word gets "id,"
                                 // appended to its stored list.
-                                if( Convert.ToInt32( cmd1.ExecuteScalar()) <=0)
+                                if( Convert.ToInt32( indexCmd.ExecuteScalar()) <=0)
                                 {
-                                    cmd1.CommandText = "INSERT INTO [tblIndex] ([Word], [FeedsRowIDs]) VALUES (@word, @rowIDs)";
+                                    indexCmd.CommandText = "INSERT INTO [tblIndex] ([Word], [FeedsRowIDs]) VALUES (@word, @rowIDs)";
                                     // The trailing comma keeps the format Search expects when it
                                     // concatenates or splits lists.
-                                    cmd1.Parameters.AddWithValue("@rowIDs", feedsRowId.ToString() + ",");
+                                    indexCmd.Parameters.AddWithValue("@rowIDs", feedsRowId.ToString() + ",");
                                 }
                                 else
                                 {
-                                    cmd1.CommandText = "SELECT [FeedsRowIDs] FROM [tblIndex] WHERE [Word] = @word";
-                                    string oldrowIDs = Convert.ToString( cmd1.ExecuteScalar());
+                                    indexCmd.CommandText = "SELECT [FeedsRowIDs] FROM [tblIndex] WHERE [Word] = @word";
+                                    string oldrowIDs = Convert.ToString( indexCmd.ExecuteScalar());
                                     oldrowIDs += feedsRowId.ToString() + ",";
-                                    cmd1.CommandText = "UPDATE [tblIndex] SET [FeedsRowIDs] = @rowIDs WHERE [Word] = @word";
-                                    cmd1.Parameters.AddWithValue("@rowIDs", oldrowIDs);
+                                    indexCmd.CommandText = "UPDATE [tblIndex] SET [FeedsRowIDs] = @rowIDs WHERE [Word] = @word";
+                                    indexCmd.Parameters.AddWithValue("@rowIDs", oldrowIDs);
                                 }
-                                cmd1.ExecuteNonQuery();
+                                indexCmd.ExecuteNonQuery();
                             }
                             catch(Exception e1)
                             {
@@ -298,11 +297,11 @@ namespace RSSConnect
                         }
 
                         // mark the record as indexed now
-                        cmd1.Parameters.Clear();
+                        indexCmd.Parameters.Clear();
                         // The row is marked indexed even if some of its words failed. feedsRowId
                         // is an int, so formatting it into the SQL text adds only digits.
-                        cmd1.CommandText = string.Format("UPDATE [tblFeeds] SET [Indexed] = 1 WHERE [RowID] = {0}", feedsRowId.ToString());
-                        cmd1.ExecuteNonQuery();
+                        indexCmd.CommandText = string.Format("UPDATE [tblFeeds] SET [Indexed] = 1 WHERE [RowID] = {0}", feedsRowId.ToString());
+                        indexCmd.ExecuteNonQuery();
                         
                         count++;
                     }
@@ -332,8 +331,8 @@ namespace RSSConnect
                 }
                 try
                 {
-                    if(con1.State == ConnectionState.Open)
-                        con1.Close();
+                    if(indexCon.State == ConnectionState.Open)
+                        indexCon.Close();
                 }
                 catch(Exception)
                 {

@@ -157,12 +157,12 @@ namespace RSSConnect
             long size = 0;
             try
             {
-                FileInfo[] fileSizes = dirInfo.GetFiles();
-                foreach (FileInfo fileSize in fileSizes)
-                    size+=fileSize.Length;
-                DirectoryInfo[] subDirInfo = dirInfo.GetDirectories();
-                foreach(DirectoryInfo subDirInfo1 in subDirInfo)
-                    size+=GetDirSizeInBytes(subDirInfo1);
+                FileInfo[] files = dirInfo.GetFiles();
+                foreach (FileInfo file in files)
+                    size+=file.Length;
+                DirectoryInfo[] subDirs = dirInfo.GetDirectories();
+                foreach(DirectoryInfo subDir in subDirs)
+                    size+=GetDirSizeInBytes(subDir);
             }
             catch(Exception e)
             {
@@ -406,8 +406,7 @@ namespace RSSConnect
         public int[] ExportFeedToDatabase(string feedUrl)
         {
             // retVal defaults to two zeros, so callers get {0,0} when the connection fails.
-            int[] counts = new int[2];
-            int[] retVal = counts;
+            int[] retVal = new int[2];
             try
             {
                 DBHelperBase dbHelper;
