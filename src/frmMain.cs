@@ -3042,13 +3042,13 @@ namespace RSSConnect
             }
         }
 
-        private void ShowAsTrayIcon(bool flag)
+        private void ShowAsTrayIcon(bool showIcon)
         {
             // The tray icon and the window are exclusive. Restoring always maximizes.
-            this.Visible            =   !flag;
-            trayRSSConnect.Visible  =   flag;
+            this.Visible            =   !showIcon;
+            trayRSSConnect.Visible  =   showIcon;
 
-            if(!flag)
+            if(!showIcon)
                 this.WindowState    =   FormWindowState.Maximized;
         }
 
